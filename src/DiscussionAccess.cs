@@ -1,0 +1,7 @@
+namespace DtoRest
+{
+	public enum DiscussionAccess
+	{
+		Private, Public, Team
+	}
+}

@@ -1,0 +1,10 @@
+namespace DtoRest
+{
+    /**
+     * The criticallity of a discussion
+     */
+    public enum DiscussionPriority 
+    {
+        Low, Medium, High, OnHold
+    }
+}

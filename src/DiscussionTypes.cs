@@ -1,0 +1,9 @@
+using System;
+
+namespace DtoRest
+{
+	public enum DiscussionTypes
+	{
+		Discussion,Issue,Action
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DtoRest
+{
+	[System.Serializable]
+	public class ReplyDto : DiscussionItemDto
+	{
+	}
+}
