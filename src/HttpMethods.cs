@@ -99,6 +99,7 @@ namespace DtoRest {
 			res=(HttpWebResponse) req.GetResponse();  // get response from the server
 			StreamReader reader = new StreamReader(res.GetResponseStream());
 			string xmlString = reader.ReadToEnd();
+			reader.Close();  // closing the stream frees the connection for the next request
 
 			Logger.WriteLine(" >== response ("+res.StatusDescription+")");
 
