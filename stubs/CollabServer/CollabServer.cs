@@ -56,6 +56,15 @@ namespace CollabServer
         public HashSet<User> Viewers = new HashSet<User>();
     }
 
+    public class Representation
+    {
+        public long Id, CreatorId;
+        public string Name, NickName, Description, Fingerprint;
+        public int Status, Access;
+        public List<User> Participants = new List<User>();
+        public Dictionary<string, string> Files = new Dictionary<string, string>();
+    }
+
     class NotFoundException : Exception
     {
     }
@@ -68,6 +77,7 @@ namespace CollabServer
         readonly Dictionary<string, string> products = new Dictionary<string, string>();
         readonly Dictionary<string, User> sessions = new Dictionary<string, User>();
         readonly List<Discussion> discussions = new List<Discussion>();
+        readonly List<Representation> representations = new List<Representation>();
         readonly Dictionary<long, Attachment> files = new Dictionary<long, Attachment>();
         readonly List<KeyValuePair<long, XElement>> events = new List<KeyValuePair<long, XElement>>();
         long lastId, lastTime;
@@ -185,6 +195,7 @@ namespace CollabServer
         {
             NameValueCollection f = req.HttpMethod == "POST" ? ReadForm(req) : req.QueryString;
             Discussion d;
+            Representation r;
             switch (call)
             {
                 case "login/auth":
@@ -257,6 +268,42 @@ namespace CollabServer
                     long since = arg == "" ? 0 : long.Parse(arg);
                     List<KeyValuePair<long, XElement>> news = events.Where(e => e.Key > since).ToList();
                     return new XElement("events", new XAttribute("time", news.Count > 0 ? news.Last().Key.ToString() : arg), news.Select(e => e.Value));
+                case "userRest/createRepresentation":
+                    r = new Representation { Id = ++lastId, CreatorId = caller.Id };
+                    Apply(r, f, caller);
+                    representations.Add(r);
+                    return RepresentationXml(r);
+                case "userRest/updateRepresentation":
+                    r = FindRepresentation(f["id"]);
+                    Apply(r, f, caller);
+                    return RepresentationXml(r);
+                case "userRest/getRep":
+                    return RepresentationXml(FindRepresentation(arg));
+                case "userRest/getReps":
+                    return new XElement("representations", representations.Where(x => x.CreatorId == caller.Id || x.Participants.Contains(caller) || x.Access == 1).Select(RepresentationXml));
+                case "userRest/getRepByFingerprint":
+                    return RepresentationXml(Found(representations.FirstOrDefault(x => x.Fingerprint == f["fingerprint"])));
+                case "userRest/replaceRepFingerprint":
+                    FindRepresentation(f["id"]).Fingerprint = f["fingerprint"];
+                    return null;
+                case "userRest/addFileToPart":
+                    FindRepresentation(f["id"]).Files[f["fingerprint"]] = f["name"];
+                    return null;
+                case "userRest/shoutOut":
+                    r = FindRepresentation(f["id"]);
+                    Record(10, caller, f["shoutText"], new XElement("refId", r.Id), new XElement("refPage", RepresentationUrl(r)), new XElement("refName", r.Name));
+                    return null;
+                case "userRest/getRepresentationParticipants":
+                    return new XElement("users", FindRepresentation(arg).Participants.Select(UserXml));
+                case "userRest/inviteToRep":
+                    r = FindRepresentation(f["repId"]);
+                    r.Participants = r.Participants.Union(f.GetValues("emails").Select(ByEmail)).ToList();
+                    return null;
+                case "userRest/getRepsForDiscussion":
+                    d = Find(f["discussionId"]);
+                    return new XElement("representations", representations.Where(x => d.ContextObjects.Any(o => o.Uri == x.Fingerprint)).Select(RepresentationXml));
+                case "userRest/getProduct":
+                    return new XElement("product", new XElement("clientVersion", Found(products.ContainsKey(f["name"]) ? products[f["name"]] : null)));
                 case "attachment/get":
                     Attachment stored;
                     if (files.TryGetValue(long.Parse(arg), out stored))
@@ -290,12 +337,33 @@ namespace CollabServer
             d.Viewers.Add(caller);
         }
 
+        // Sets what the create and update forms of a representation carry; the caller takes part.
+        void Apply(Representation r, NameValueCollection f, User caller)
+        {
+            r.Fingerprint = f["fingerprint"];
+            r.Name = f["name"];
+            r.NickName = f["nickname"];
+            r.Description = f["description"];
+            r.Access = int.Parse(f["access"]);
+            r.Status = int.Parse(f["status"]);
+            r.Participants = (f.GetValues("users") ?? new string[0]).Select(Resolve).Union(new[] { caller }).ToList();
+        }
+
+        static T Found<T>(T item) where T : class
+        {
+            if (item == null)
+                throw new NotFoundException();
+            return item;
+        }
+
         Discussion Find(string id)
         {
-            Discussion d = discussions.FirstOrDefault(x => x.Id.ToString() == id);
-            if (d == null)
-                throw new NotFoundException();
-            return d;
+            return Found(discussions.FirstOrDefault(x => x.Id.ToString() == id));
+        }
+
+        Representation FindRepresentation(string id)
+        {
+            return Found(representations.FirstOrDefault(x => x.Id.ToString() == id));
         }
 
         IEnumerable<Discussion> Visible(User caller)
@@ -418,6 +486,20 @@ namespace CollabServer
                 new XElement("attachments", d.Attachments.Select(AttachmentXml)),
                 new XElement("contextObjects", d.ContextObjects.Select(o => new XElement("contextObject", new XElement("id", o.Id),
                     new XElement("uri", o.Uri), new XElement("type", o.Type), new XElement("description", o.Description)))));
+        }
+
+        string RepresentationUrl(Representation r)
+        {
+            return root + "userRest/getRep/" + r.Id;
+        }
+
+        // Nothing the client sends names a product, so productName is empty.
+        XElement RepresentationXml(Representation r)
+        {
+            return new XElement("representation", new XElement("id", r.Id), new XElement("creatorId", r.CreatorId),
+                new XElement("name", r.Name), new XElement("nickname", r.NickName), new XElement("description", r.Description),
+                new XElement("fingerprint", r.Fingerprint), new XElement("productName", ""), new XElement("repUrl", RepresentationUrl(r)),
+                new XElement("status", r.Status), new XElement("access", r.Access));
         }
 
         XElement DiscussionsXml(IEnumerable<Discussion> list, User caller)
