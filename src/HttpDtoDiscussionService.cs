@@ -560,6 +560,9 @@ namespace DtoRest
         {
             try
             { Logger.WriteLine("getAttachments");
+                DiscussionDto read = getDiscussionById(dto.Id);
+                if (read != null && read.Post.Attachments != null)
+                    return read.Post.Attachments;
                 List<AttachmentDto> retD = new List<AttachmentDto>();
                 return retD;
             }
@@ -573,6 +576,9 @@ namespace DtoRest
         {
             try
             { Logger.WriteLine("getContextObjects");
+                DiscussionDto read = getDiscussionById(discussion.Id);
+                if (read != null && read.ContextObjects != null)
+                    return read.ContextObjects;
                 List<ContextObjectDto> retD = new List<ContextObjectDto>();
                 return retD;
             }
@@ -589,6 +595,22 @@ namespace DtoRest
                 Logger.WriteLine("getDiscussions");
            
                 List<DiscussionDto> retD = new List<DiscussionDto>();
+                GetMethod G = new GetMethod(serverUrl + "/discussionRest/get", proxySettings);
+
+                try
+                {
+                    httpClient.executeMethod(G);
+
+                    retD = buildDiscussionsFromXml(G.getResponseBodyAsString());
+                }
+                catch (System.Exception e)
+                {
+                    Logger.WriteLine("Exception: " + e.Message + "\n" + e.StackTrace);
+                    if (e.InnerException != null)
+                        Logger.WriteLine("Inner Exception: " +
+                            e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+                }
+
                 return retD;
             }
             catch (Exception e)
@@ -805,7 +827,7 @@ namespace DtoRest
                 try
                 {
                     httpClient.executeMethod(P);
-
+                    return true;
                 }
                 catch (System.Exception e)
                 {

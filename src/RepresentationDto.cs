@@ -66,13 +66,13 @@ namespace DtoRest
 			
 		}
 		/// <summary>
-		/// Returns only the nick name, so it is null when no nick name is set even if Name is.
+		/// Returns the nick name, or Name when no nick name is set.
 		/// </summary>
 		public System.String NameToDisplay
 		{
 			get
 			{
-				return nick_name;
+				return string.IsNullOrEmpty(nick_name) ? name : nick_name;
 			}
 			
 		}

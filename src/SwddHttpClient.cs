@@ -234,9 +234,8 @@ namespace DtoRest {
 	        {
 	            // Unlike AddAll, this enumerates c directly without copying it.
 	            System.Collections.IEnumerator objects = c.GetEnumerator();
-	            // Starts false, so an empty c with no containsAll method gives false rather than
-	            // true.
-	            bool contains = false;
+	            // Starts true, since every collection contains all of an empty one.
+	            bool contains = true;
 	            
 	            try
 	            {

@@ -74,7 +74,7 @@ namespace DtoRest.Tests
     }
 
     [Fact]
-    public void ListMyDiscussionsAndByContextType()
+    public void ListAllDiscussionsMineAndByContextType()
     {
       HttpDtoDiscussionService service = SignIn("alice");
       DiscussionDto older = Create(service, "Older");
@@ -84,6 +84,7 @@ namespace DtoRest.Tests
       List<long> mine = service.getMyDiscussions().Select(d => d.Id).ToList();
       Assert.True(mine.IndexOf(newer.Id) < mine.IndexOf(older.Id));
       Assert.Equal(newer.Id, service.getDiscussionsByContextType("assembly").Single().Id);
+      Assert.Contains(service.getDiscussions(), d => d.Id == older.Id);
       Assert.DoesNotContain(SignIn("bob").getMyDiscussions(), d => d.Id == newer.Id);
     }
 
@@ -160,7 +161,7 @@ namespace DtoRest.Tests
       Assert.True(service.addAttachment(discussion.Id, TempFile("a"), "on the discussion", 1, true));
       Assert.True(service.addAttachment(discussion.Id, TempFile("b"), "on the reply", 1, false));
 
-      Assert.Equal("on the discussion", service.getDiscussionById(discussion.Id).Post.Attachments.Single().Title);
+      Assert.Equal("on the discussion", service.getAttachments(discussion).Single().Title);
       ReplyDto[] replies = service.getReplies(discussion.Id).ToArray();
       Assert.Empty(replies[0].Attachments);
       Assert.StartsWith(Environment.GetEnvironmentVariable("selveza_server_sw"), replies[1].Attachments.Single().Url);
@@ -172,9 +173,10 @@ namespace DtoRest.Tests
     {
       HttpDtoDiscussionService service = SignIn("alice");
       DiscussionDto discussion = Create(service, "Context");
+      Assert.Empty(service.getContextObjects(discussion));
       Assert.True(service.addContextObject(discussion.Id, new ContextObjectDto { Uri = "u1", Type = "t", Description = "one" }));
       Assert.True(service.addContextObject(discussion.Id, new ContextObjectDto { Uri = "u2", Type = "t", Description = "two" }));
-      Assert.Equal(new[] { "u1", "u2" }, service.getDiscussionById(discussion.Id).ContextObjects.Select(c => c.Uri));
+      Assert.Equal(new[] { "u1", "u2" }, service.getContextObjects(discussion).Select(c => c.Uri));
       Assert.False(service.addContextObject(-1, new ContextObjectDto { Uri = "u3" }));
     }
 
@@ -196,7 +198,8 @@ namespace DtoRest.Tests
     {
       HttpDtoDiscussionService service = SignIn("alice");
       DiscussionDto discussion = Create(service, "Invite");
-      service.sendInvitation(discussion.Id, "dora@elsewhere.test");
+      Assert.True(service.sendInvitation(discussion.Id, "dora@elsewhere.test"));
+      Assert.False(service.sendInvitation(-1, "dora@elsewhere.test"));
 
       UserDto invited = service.getDiscussionById(discussion.Id).Participants.Single();
       Assert.Equal("dora@elsewhere.test", invited.Email);
