@@ -131,11 +131,6 @@ namespace CollabServer
             loop.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         void Handle(HttpListenerContext context)
         {
             HttpListenerRequest req = context.Request;
