@@ -26,7 +26,7 @@ namespace DtoRest
         public HttpDtoDiscussionService()
         {
             httpClient = new SwddHttpClient();
-            serverUrl = "http://collab-server.example/collaboration";
+            serverUrl = "https://collab-server.example/collaboration";
 
             string varname = "selveza_server_sw";
 

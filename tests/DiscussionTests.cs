@@ -19,6 +19,10 @@ namespace DtoRest.Tests
       // A new server knows no session yet.
       Environment.SetEnvironmentVariable("selveza_server_sw", Start("127.0.0.1", FreePort()));
       Assert.Null(new HttpDtoDiscussionService().whoAmI());
+
+      // Without the setting, the built-in server is reached over HTTPS.
+      Environment.SetEnvironmentVariable("selveza_server_sw", null);
+      Assert.StartsWith("https://", new HttpDtoDiscussionService().ServerURL);
     }
 
     [Fact]
