@@ -888,8 +888,8 @@ namespace DtoRest
                 {
                    
                     httpClient.executeMethod(G);
-                    LastUpdateTime = getEventTimeFromXml(G.getResponseBodyAsString());
                     retD = buildEventsFromXml(G.getResponseBodyAsString());
+                    LastUpdateTime = getEventTimeFromXml(G.getResponseBodyAsString());
                 }
                 catch (System.Exception e)
                 {
@@ -1667,6 +1667,7 @@ namespace DtoRest
 
                         break;
                     default:
+                        retEvent = new EventDto();  // a type this client doesn't know keeps the common fields
                         Debug.Assert(false, "Unsupported EventDto type");
                         break;
                 }
