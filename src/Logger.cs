@@ -35,8 +35,8 @@ namespace DtoRest
       }
       catch (Exception ex)
       {
-        // This recursive call reads the same variable again and can fail again.
-        Logger.WriteLine("Exception: " + ex.Message);
+        // To the console, like a write failure below: logging to the file would read the variable again.
+        Console.WriteLine("Exception: " + ex.Message);
       }
 
       if (logFile == null)
