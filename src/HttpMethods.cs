@@ -236,19 +236,20 @@ namespace DtoRest {
 			byte[] boundaryBytes=System.Text.Encoding.ASCII.GetBytes("\r\n--"+boundary+"--\r\n");
 			string contentType="application/octet-stream";
 
+			string postData="";
+
+			// add all params to the post data
+			foreach (Param p in parameters) {
+				postData+="--"+boundary+"\r\n";
+				postData+="Content-Disposition: form-data; name=\""+p.key+"\"\r\n\r\n";
+				postData+=p.value+"\r\n";
+			}
+
+			byte[] paramBytes=Encoding.UTF8.GetBytes(postData);
+
 			// in the case when the fileInfo isnt null then we need to post a file attachment as well
 			if (fileInfo != null) {
-				string postData="";
 				StringBuilder sb=new StringBuilder();
-
-				// add all params to the post data
-				foreach (Param p in parameters) {
-					postData+="--"+boundary+"\r\n";
-					postData+="Content-Disposition: form-data; name=\""+p.key+"\"\r\n\r\n";
-					postData+=p.value+"\r\n";
-				}
-
-				byte[] paramBytes=Encoding.UTF8.GetBytes(postData);
 
 				// add attachment params and attachment to the post stream
 				sb.Append("--"+boundary+"\r\n");
@@ -309,6 +310,13 @@ namespace DtoRest {
 				} catch {
 					// Ignore errors in cleanup code
 				}
+			} else {
+				// The last parameter already ends with CRLF, so the closing boundary goes without its own.
+				req.ContentLength=paramBytes.Length+boundaryBytes.Length-2;
+				Stream requestStream=req.GetRequestStream();
+				requestStream.Write(paramBytes, 0, paramBytes.Length);
+				requestStream.Write(boundaryBytes, 2, boundaryBytes.Length-2);
+				requestStream.Close();
 			}
 		}
 	}
