@@ -96,11 +96,11 @@ namespace DtoRest {
 	        }
 	        
 	        /// <summary>
-	        /// MemberwiseClone is shallow, so the clone shares the elements with this set.
+	        /// Shallow: the clone has a list of its own that holds the same elements as this set.
 	        /// </summary>
 	        override public System.Object Clone()
 	        {
-	            return this.MemberwiseClone();
+	            return new HashSetSupport(this);
 	        }
 	    }
 	    
@@ -126,11 +126,11 @@ namespace DtoRest {
 	                System.Reflection.MethodInfo methodInfo = c.GetType().GetMethod("Add");
 	                if (methodInfo == null)
 	                    methodInfo = c.GetType().GetMethod("add");
-	                // The cast to int requires Add to return an int index, as IList.Add does; a
-	                // bool or void Add makes this throw.
-	                int result = (int) methodInfo.Invoke(c, new object[]{obj});
+	                // IList.Add returns the new item's index, a set's Add whether the item was new,
+	                // and a void Add nothing.
+	                System.Object result = methodInfo.Invoke(c, new object[]{obj});
 	                
-	                if (result >= 0)
+	                if (result is bool ? (bool) result : result == null || (int) result >= 0)
 	                    added = true;
 	            }
 	            catch (System.Exception throwable)
@@ -163,10 +163,8 @@ namespace DtoRest {
 	                }
 	                else
 	                {
-	                    methodInfo = target.GetType().GetMethod("Add");
-	                
 	                    while(objects.MoveNext())
-	                        added = ((int) methodInfo.Invoke(target, new object[]{objects.Current}) >= 0) ? (added || true) : added;
+	                        added = Add(target, objects.Current) || added;
 	                }
 	            }
 	            catch (System.Exception throwable)

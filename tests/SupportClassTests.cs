@@ -13,6 +13,20 @@ namespace DtoRest.Tests
       Assert.False(set.Add("b"));
       Assert.True(set.Add("c"));
       Assert.Equal(new object[] { "a", "b", "c" }, set.ToArray());
+
+      SupportClass.HashSetSupport clone = (SupportClass.HashSetSupport)set.Clone();
+      clone.Remove("a");
+      Assert.Equal(new object[] { "a", "b", "c" }, set.ToArray());
+    }
+
+    [Fact]
+    public void ICollectionSupportAddsToASetThroughItsBoolAdd()
+    {
+      SupportClass.HashSetSupport set = new SupportClass.HashSetSupport(new[] { "a" });
+      Assert.True(SupportClass.ICollectionSupport.Add(set, "b"));
+      Assert.False(SupportClass.ICollectionSupport.Add(set, "b"));
+      Assert.True(SupportClass.ICollectionSupport.AddAll(set, new[] { "b", "c" }));
+      Assert.Equal(new object[] { "a", "b", "c" }, set.ToArray());
     }
 
     [Fact]
