@@ -273,13 +273,12 @@ namespace DtoRest {
 	            bool removed = false;
 	            try
 	            {
-	                // With a lowercase "remove" present its result is discarded and false is
-	                // returned.
+	                // A lowercase "remove" reports by its own bool result whether the item was removed.
 	                System.Reflection.MethodInfo methodInfo = c.GetType().GetMethod("remove");
 	                
 	                if (methodInfo != null)
 	                {
-	                    methodInfo.Invoke(c, new object[]{obj});
+	                    removed = true.Equals(methodInfo.Invoke(c, new object[]{obj}));
 	                }
 	                else
 	                {
