@@ -207,7 +207,7 @@ namespace DtoRest
                 try
                 {
                     httpClient.executeAuthMethod(g, username, password);
-                    int code = (int)g.getStatusCode();
+                    int code = g.getStatusCode();
 
                     if (code == 200)
                     {
@@ -231,7 +231,7 @@ namespace DtoRest
 
                 }
 
-                int code2 = (int)g.getStatusCode();
+                int code2 = g.getStatusCode();
 
                 if (code2 == 407)
                 {
@@ -1672,7 +1672,7 @@ namespace DtoRest
                         break;
                 }
                 Debug.Assert(retEvent != null);
-                retEvent.Type = (EventDto.EventType_e)ntype;
+                retEvent.Type = ntype;
 
                 if (eElement.GetElementsByTagName("dateCreatedStr").Count > 0)
                 {

@@ -30,7 +30,7 @@ namespace DtoRest
         // null.
         logFile = Environment.GetEnvironmentVariable(debugFileVar);
 
-        if ((logFile == null))
+        if (logFile == null)
           logFile = Environment.GetEnvironmentVariable(debugFileVar, EnvironmentVariableTarget.User);
       }
       catch (Exception ex)

@@ -187,7 +187,7 @@ namespace DtoRest {
 	                if(methodInfo == null)
 	                    methodInfo = c.GetType().GetMethod("clear");
 	                    
-	                methodInfo.Invoke(c, (System.Object[])(new System.Object[]{}));
+	                methodInfo.Invoke(c, new System.Object[]{});
 	            }
 	            catch (System.Exception throwable)
 	            {
@@ -405,7 +405,7 @@ namespace DtoRest {
 	            int index = 0;
 	            // The new array uses the element type of objects, so items not assignable to that
 	            // type throw on store.
-	            System.Type type = ((System.Object) objects).GetType().GetElementType();
+	            System.Type type = objects.GetType().GetElementType();
 	            System.Object[] objectsArray = (System.Object[]) System.Array.CreateInstance(type, c.Count);
 	            System.Collections.IEnumerator e = c.GetEnumerator();
 	            while(e.MoveNext()) objectsArray[index++] = e.Current;
