@@ -202,16 +202,12 @@ namespace DtoRest
             {
                 Logger.WriteLine("authenticate");
 
-                ProxySettings proxy=new ProxySettings();
                 GetMethod g = new GetMethod(serverUrl + "/login/auth",proxySettings);
                 try
                 {
                     httpClient.executeAuthMethod(g, username, password);
-                    int code = g.getStatusCode();
-
-                    if (code == 200)
+                    if (g.getStatusCode() == 200)
                     {
-                        string body = g.getResponseBodyAsString();
                         return true;
                     }
                 }
@@ -231,9 +227,7 @@ namespace DtoRest
 
                 }
 
-                int code2 = g.getStatusCode();
-
-                if (code2 == 407)
+                if (g.getStatusCode() == 407)
                 {
                     return false;
                 }
@@ -259,10 +253,7 @@ namespace DtoRest
                 {
 
                     httpClient.executeMethod(P);
-                    string result = P.getResponseBodyAsString();
-
-                    ReplyDto d = buildReplyFromXml(result);
-                    return d;
+                    return buildReplyFromXml(P.getResponseBodyAsString());
                 }
                 catch (Exception e)
                 {
@@ -493,8 +484,7 @@ namespace DtoRest
 
                 if (discussion.Participants != null)
                 {
-                    ICollection<UserDto> t = discussion.Participants;
-                    foreach (UserDto user in t)
+                    foreach (UserDto user in discussion.Participants)
                     {
                         P.addParameter("users", (user.Id).ToString());
                     }
@@ -689,8 +679,7 @@ namespace DtoRest
                 try
                 {
                     httpClient.executeMethod(G);
-                    DiscussionDto retD = getDiscussionFromXml(G.getResponseBodyAsString());
-                    return retD;
+                    return getDiscussionFromXml(G.getResponseBodyAsString());
                 }
                 catch (System.Exception e)
                 {
@@ -793,9 +782,7 @@ namespace DtoRest
                 {
                     httpClient.executeMethod(G);
 
-                    UserDto user = buildUserFromXml(G.getResponseBodyAsString());
-
-                    return user;
+                    return buildUserFromXml(G.getResponseBodyAsString());
                 }
                 catch (System.Exception e)
                 {
@@ -1322,8 +1309,7 @@ namespace DtoRest
                 {
                     try
                     {
-                        RepresentationDto baseEvent = buildOneRepresenatation(repElement);
-                        ret.Add(baseEvent);
+                        ret.Add(buildOneRepresenatation(repElement));
                     }
                     catch (System.Exception e)
                     {
@@ -1380,8 +1366,7 @@ namespace DtoRest
                 {
                     try
                     {
-                        DiscussionDto baseDiscussion = buildOneDiscussion(discusElement);
-                        ret.Add(baseDiscussion);
+                        ret.Add(buildOneDiscussion(discusElement));
                     }
                     catch (System.Exception e)
                     {
@@ -1414,9 +1399,7 @@ namespace DtoRest
 
                 foreach (XmlElement eventElement in LevelsNodes)
                 {
-                    EventDto retEvent = buildOneEvent(eventElement);
-
-                    retL.Add(retEvent);
+                    retL.Add(buildOneEvent(eventElement));
                 }
                 return retL;
 
@@ -1873,9 +1856,7 @@ namespace DtoRest
 
                 d = reply.GetElementsByTagName("dateCreated")[0].InnerText;
 
-                DateTime dateCreated = new DateTime(10000 * long.Parse(d) + TicksFrom1970);
-
-                r.DateCreated = dateCreated;
+                r.DateCreated = new DateTime(10000 * long.Parse(d) + TicksFrom1970);
 
                 d = reply.GetElementsByTagName("lastModified")[0].InnerText;
 
@@ -1980,9 +1961,7 @@ namespace DtoRest
 
                 XmlElement root = xmlD.DocumentElement;
 
-                UserDto retU = getUserFromElement(root);
-
-                return retU;
+                return getUserFromElement(root);
             }
             catch (Exception e)
             {
