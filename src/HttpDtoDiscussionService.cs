@@ -1303,9 +1303,9 @@ namespace DtoRest
 
                 XmlElement root = xmlD.DocumentElement;
 
-                XmlNodeList LevelsNodes = root.ChildNodes;
+                XmlNodeList repNodes = root.ChildNodes;
 
-                foreach (XmlElement repElement in LevelsNodes)
+                foreach (XmlElement repElement in repNodes)
                 {
                     try
                     {
@@ -1360,9 +1360,9 @@ namespace DtoRest
 
                 XmlElement root = xmlD.DocumentElement;
 
-                XmlNodeList LevelsNodes = root.GetElementsByTagName("discussion");
+                XmlNodeList discussionNodes = root.GetElementsByTagName("discussion");
 
-                foreach (XmlElement discusElement in LevelsNodes)
+                foreach (XmlElement discusElement in discussionNodes)
                 {
                     try
                     {
@@ -1395,9 +1395,9 @@ namespace DtoRest
 
                 List<EventDto> retL = new List<EventDto>();
 
-                XmlNodeList LevelsNodes = root.GetElementsByTagName("event");
+                XmlNodeList eventNodes = root.GetElementsByTagName("event");
 
-                foreach (XmlElement eventElement in LevelsNodes)
+                foreach (XmlElement eventElement in eventNodes)
                 {
                     retL.Add(buildOneEvent(eventElement));
                 }
@@ -1680,51 +1680,51 @@ namespace DtoRest
                 throw e;
             }
         }
-        private RepresentationDto buildOneRepresenatation(XmlElement eElement)
+        private RepresentationDto buildOneRepresenatation(XmlElement repElement)
         {
             try
             {
 
-                RepresentationDto retEvent = new RepresentationDto();
+                RepresentationDto retRep = new RepresentationDto();
 
-                string id = eElement.GetElementsByTagName("id")[0].InnerText;
-                retEvent.Id = long.Parse(id);
+                string id = repElement.GetElementsByTagName("id")[0].InnerText;
+                retRep.Id = long.Parse(id);
 
-                if (eElement.GetElementsByTagName("creatorId").Count > 0)
+                if (repElement.GetElementsByTagName("creatorId").Count > 0)
                 {
-                    string ids = eElement.GetElementsByTagName("creatorId")[0].InnerText;
-                    retEvent.CreatorId = long.Parse(ids);
+                    string ids = repElement.GetElementsByTagName("creatorId")[0].InnerText;
+                    retRep.CreatorId = long.Parse(ids);
                 }
-                retEvent.Name = eElement.GetElementsByTagName("name")[0].InnerText;
+                retRep.Name = repElement.GetElementsByTagName("name")[0].InnerText;
 
-                retEvent.NickName = eElement.GetElementsByTagName("nickname")[0].InnerText;
+                retRep.NickName = repElement.GetElementsByTagName("nickname")[0].InnerText;
 
-                retEvent.Description = eElement.GetElementsByTagName("description")[0].InnerText;
+                retRep.Description = repElement.GetElementsByTagName("description")[0].InnerText;
 
-                retEvent.Fingerprint = eElement.GetElementsByTagName("fingerprint")[0].InnerText;
+                retRep.Fingerprint = repElement.GetElementsByTagName("fingerprint")[0].InnerText;
 
-                retEvent.ProductName = eElement.GetElementsByTagName("productName")[0].InnerText;
+                retRep.ProductName = repElement.GetElementsByTagName("productName")[0].InnerText;
 
-                retEvent.Url = eElement.GetElementsByTagName("repUrl")[0].InnerText;
+                retRep.Url = repElement.GetElementsByTagName("repUrl")[0].InnerText;
 
                 try
                 {
-                    string uv = eElement.GetElementsByTagName("unViewed")[0].InnerText;
-                    retEvent.Viewed = !bool.Parse(uv);
+                    string uv = repElement.GetElementsByTagName("unViewed")[0].InnerText;
+                    retRep.Viewed = !bool.Parse(uv);
                 }
                 catch
                 {
-                    retEvent.Viewed = true; // если старый сервер и не присылает данных, то не новый
+                    retRep.Viewed = true; // если старый сервер и не присылает данных, то не новый
                 }
 
 
-                if (eElement.GetElementsByTagName("status").Count > 0)
+                if (repElement.GetElementsByTagName("status").Count > 0)
                 {
-                    string status = eElement.GetElementsByTagName("status")[0].InnerText;
-                    retEvent.Status = (DiscussionPriority)(int)long.Parse(status);
+                    string status = repElement.GetElementsByTagName("status")[0].InnerText;
+                    retRep.Status = (DiscussionPriority)(int)long.Parse(status);
                 }
                 
-                string access = eElement.GetElementsByTagName("access")[0].InnerText;
+                string access = repElement.GetElementsByTagName("access")[0].InnerText;
 
                 if (!string.IsNullOrEmpty(access))
                 {
@@ -1733,7 +1733,7 @@ namespace DtoRest
                     try
                     {
                         iaccess = int.Parse(access);
-                        retEvent.Access = (RepresentationAccess)iaccess;
+                        retRep.Access = (RepresentationAccess)iaccess;
                     }
                     catch 
                     {
@@ -1741,7 +1741,7 @@ namespace DtoRest
                     }
                 }
 
-                return retEvent;
+                return retRep;
             }
             catch (Exception e)
             {
@@ -1880,15 +1880,15 @@ namespace DtoRest
 
                 XmlElement root = xmlD.DocumentElement;
 
-                XmlNodeList LevelsNodes = root.ChildNodes;
+                XmlNodeList replyNodes = root.ChildNodes;
 
-                List<ReplyDto> retDiscus = new List<ReplyDto>();
+                List<ReplyDto> retReplies = new List<ReplyDto>();
 
-                foreach (XmlElement xmlReply in LevelsNodes)
+                foreach (XmlElement xmlReply in replyNodes)
                 {
-                    retDiscus.Add(buildReplyFromXmlElement(xmlReply));
+                    retReplies.Add(buildReplyFromXmlElement(xmlReply));
                 }
-                return retDiscus;
+                return retReplies;
             }
             catch (Exception e)
             {
@@ -1937,9 +1937,9 @@ namespace DtoRest
 
                 List<UserDto> retU = new List<UserDto>();
 
-                foreach (XmlElement xmlUsert in members)
+                foreach (XmlElement xmlUser in members)
                 {
-                    retU.Add(getUserFromElement(xmlUsert));
+                    retU.Add(getUserFromElement(xmlUser));
                 }
                 return retU;
             }

@@ -309,8 +309,8 @@ namespace DtoRest {
 	        {
 	            // The items are copied before removing so the loop still works when target and c
 	            // are the same collection.
-	            System.Collections.ArrayList targetArrayList = ICollectionSupport.ToArrayList(c);
-	            System.Collections.IEnumerator objects = targetArrayList.GetEnumerator();
+	            System.Collections.ArrayList itemsToRemove = ICollectionSupport.ToArrayList(c);
+	            System.Collections.IEnumerator objects = itemsToRemove.GetEnumerator();
 	            
 	            try
 	            {
@@ -318,7 +318,7 @@ namespace DtoRest {
 	                
 	                if (methodInfo != null)
 	                {
-	                    methodInfo.Invoke(target, new Object[]{targetArrayList});
+	                    methodInfo.Invoke(target, new Object[]{itemsToRemove});
 	                }
 	                else
 	                {
@@ -352,7 +352,7 @@ namespace DtoRest {
 	            // loop.
 	            System.Collections.IEnumerator objects = (new System.Collections.ArrayList(target)).GetEnumerator();
 	            
-	            System.Collections.ArrayList targetCollection = new System.Collections.ArrayList(c);
+	            System.Collections.ArrayList itemsToKeep = new System.Collections.ArrayList(c);
 	            
 	            try
 	            {
@@ -368,7 +368,7 @@ namespace DtoRest {
 	                
 	                    while(objects.MoveNext())
 	                    {
-	                        if (!targetCollection.Contains(objects.Current))
+	                        if (!itemsToKeep.Contains(objects.Current))
 	                            methodInfo.Invoke(target, new Object[]{objects.Current});
 	                    }
 	                }
