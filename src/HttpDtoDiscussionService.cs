@@ -206,7 +206,7 @@ namespace DtoRest
                 try
                 {
                     httpClient.executeAuthMethod(g, username, password);
-                    if (g.getStatusCode() == 200)
+                    if (g.getStatusCode() == (int)HttpStatusCode.OK)
                     {
                         return true;
                     }
@@ -227,7 +227,7 @@ namespace DtoRest
 
                 }
 
-                if (g.getStatusCode() == 407)
+                if (g.getStatusCode() == (int)HttpStatusCode.ProxyAuthenticationRequired)
                 {
                     return false;
                 }
@@ -1475,10 +1475,10 @@ namespace DtoRest
 
                 string d = dElement.GetElementsByTagName("dateCreated")[0].InnerText;
 
-                post.DateCreated = new DateTime(10000 * long.Parse(d) + TicksFrom1970);
+                post.DateCreated = new DateTime(TimeSpan.TicksPerMillisecond * long.Parse(d) + TicksFrom1970);
 
                 d = dElement.GetElementsByTagName("lastModified")[0].InnerText;
-                post.DateUpdated = new DateTime(10000 * long.Parse(d) + TicksFrom1970);
+                post.DateUpdated = new DateTime(TimeSpan.TicksPerMillisecond * long.Parse(d) + TicksFrom1970);
 
 
 
@@ -1856,11 +1856,11 @@ namespace DtoRest
 
                 d = reply.GetElementsByTagName("dateCreated")[0].InnerText;
 
-                r.DateCreated = new DateTime(10000 * long.Parse(d) + TicksFrom1970);
+                r.DateCreated = new DateTime(TimeSpan.TicksPerMillisecond * long.Parse(d) + TicksFrom1970);
 
                 d = reply.GetElementsByTagName("lastModified")[0].InnerText;
 
-                r.DateUpdated = new DateTime(10000 * long.Parse(d) + TicksFrom1970);
+                r.DateUpdated = new DateTime(TimeSpan.TicksPerMillisecond * long.Parse(d) + TicksFrom1970);
 
                 return r;
             }
